@@ -2,17 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Resources;
 
-using Device = SystemDevice.Device;   
-
-using DD.FM.PM;                       //To Get Parameter Manager Instance for Parameter Manipulation
-using DD.FM.Functions;                // For Writing Own Function Manager
-using DD.FM.ParametersManager.Common;
 using DD.FM.Architecture;
-
-using DD.FM.ATV212DriveV1.Services;
-using DD.OSL.Common.Tools;
-using DD.OSL.Common.Tools.Data;       //To Get OSLVertex
-using DD.OSL.Common.OslSchema;
 
 using GUIDeviceLibrary.SafetyPopup;
 
@@ -20,8 +10,6 @@ using System.Collections;             //To Read Operation Mode List
 using System.Drawing;                 //For Sizing the window
 using System.Windows.Forms;           //For Using any dialog box
 using System.Globalization;
-using DD.FM.Common.Errors;
-using DD.FM.ATV212ParameterManager.InternalParameters.Deltas;
 
 
 
@@ -38,6 +26,7 @@ namespace ATV212Autotune
         public AutotuneSafetyWarning()
             : base(SafetyParams.eSafetyType.DANGER, Properties.Resources.MESSAGE_DANGER, SafetyParams.ePopupButtonType.NONE)
         {
+            InitializeComponent();
             // Set to a single space rather than a resource text, since the title bar is hidden
             // below.
             this.Title = " ";

@@ -2,9 +2,6 @@ using System;
 using System.Drawing;
 using System.Collections.Generic;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Languages;
-using ArchitectureLayer.Models;
-using ArchitectureLayer.Services;
 using DD.FM;
 using DD.FM.Architecture;
 using DD.SysDev.Architecture;
@@ -14,7 +11,6 @@ using ParametersManager.Valorizations.Parameters;
 using ATV212DriveV1Services.Common;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Architecture;
-using ParametersManager.Valorizations.Parameters.Data;
 using ATV212DriveV1Services.Command;
 using ATV212ParameterManager;
 
@@ -65,6 +61,24 @@ namespace ATV212Autotune
         
         private IParameter F400Parameter;
         private bool onlineStatus;
+
+        /// <summary>
+        /// The start: joins the function to the host's kernel and device and registers its screens.
+        /// </summary>
+        public ATV212AutotuneFunction(IKernel kernel, DeviceBrick deviceBrick)
+            : base(kernel)
+        {
+            this.deviceBrick = deviceBrick;
+            functionManager = kernel.ElementsProvider.GetElement<FunctionsManagerBrick>(Constants._FunctionManagerBrickPath);
+            functionManager.RegisterScreen<ATV212AutotunePanel>(ATV212AutotunePanel.autotuneScreenId);
+            functionManager.RegisterScreen<AutotuneSafetyWarning>("AutotuneSafetyScreenId");
+            functionManager.RegisterScreen<ATV212AutotuneResult>(Constants._AutotuneResultId);
+            isCommandActive = ((DeviceBrick)GetRootDevice()).ExtraDataParametersManager.GetAttribute(Constants.COMMAND_ISCONNECTED);
+            transfertTool = new TransfertTool(deviceBrick);
+            serviceTool = new ServiceTool(deviceBrick);
+            ATV212ParamMng = deviceBrick;
+            InitializeExclusionList();
+        }
 
         protected override bool ExecuteFunction()
         {
