@@ -19,18 +19,15 @@ namespace ATV212Autotune.Tests
         public const string F400 = "MDL#DeviceParameters|CFG#RAM|PRM#F400|ATB#Value";
         public readonly DeviceBrick Device = new DeviceBrick(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "drive.txt"));
         public readonly Kernel Kernel = new Kernel("ATV212");
+        public readonly FunctionsManagerBrick FunctionManager;
         public readonly ATV212AutotuneFunction Function;
 
         public Host()
         {
-            Kernel.ElementsProvider.Add("ATV212#FunctionModule#FunctionModule.DD.UserFunctions", new FunctionsManagerBrick(Kernel));
+            FunctionManager = new FunctionsManagerBrick(Kernel);
+            Kernel.ElementsProvider.Add("ATV212#FunctionModule#FunctionModule.DD.UserFunctions", FunctionManager);
             Kernel.ElementsProvider.Add("ATV212#SystemDeviceModule#SystemDeviceModule.CD.ParameterModel", Device.ParametersManager);
             Function = new ATV212AutotuneFunction(Kernel, Device);
-        }
-
-        public FunctionsManagerBrick FunctionManager
-        {
-            get { return Kernel.ElementsProvider.GetElement<FunctionsManagerBrick>("ATV212#FunctionModule#FunctionModule.DD.UserFunctions"); }
         }
 
         public string this[string path]
