@@ -35,7 +35,7 @@ namespace ATV212Autotune.Tests
             Mode result = Mode.amrNone;
             Host.Answer(() => result = ATV212AutotunePanel.ShowModal(new object[] { Mode.amrOktun0, false }, host.Kernel), form =>
             {
-                enabled = form.Controls.Find("groupBoxAutotune", true)[0].Controls.Cast<Control>().Where(c => c.Enabled).Select(c => c.Name).ToArray();
+                enabled = Host.Find<GroupBox>(form, "groupBoxAutotune").Controls.Cast<Control>().Where(c => c.Enabled).Select(c => c.Name).ToArray();
                 okEnabled = Host.Find<Button>(form, "buttonOK").Enabled;
                 Host.Click("buttonCancel")(form);
             });
@@ -54,7 +54,7 @@ namespace ATV212Autotune.Tests
             Mode result = Mode.amrNone;
             Host.Answer(() => result = ATV212AutotunePanel.ShowModal(new object[] { Mode.amrOktun1, true }, host.Kernel), form =>
             {
-                visible = form.Controls.Find("groupBoxAutotune", true)[0].Controls.Cast<Control>().Where(c => c.Visible).Select(c => c.Name).OrderBy(n => n).ToArray();
+                visible = Host.Find<GroupBox>(form, "groupBoxAutotune").Controls.Cast<Control>().Where(c => c.Visible).Select(c => c.Name).OrderBy(n => n).ToArray();
                 completeText = Host.Find<RadioButton>(form, "radioComplete").Text;
                 Label action = Host.Find<Label>(form, "labelAction");
                 Host.Click("radioComplete")(form);
