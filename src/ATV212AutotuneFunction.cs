@@ -164,8 +164,9 @@ namespace ATV212Autotune
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                functionManager.DisplayMessageDialogBox(new MsgConf(MsgIco.error, MsgStyle.modal, MsgBt.OkCancel, Properties.Resources.MESSAGE_UNSUCCESSFUL), new List<string> { exception.Message });
             }
             finally
             {
@@ -245,9 +246,14 @@ namespace ATV212Autotune
        private bool SendAutotuneOptionToDevice(int autotuneValue)
         {       
             serviceTool.Connect();
-            var isSuccess = serviceTool.WriteParameter(F400Parameter, (ushort)autotuneValue);
-            serviceTool.Disconnect();
-            return isSuccess;
+            try
+            {
+                return serviceTool.WriteParameter(F400Parameter, (ushort)autotuneValue);
+            }
+            finally
+            {
+                serviceTool.Disconnect();
+            }
         }        
         
       public bool GetConnectionStatus()

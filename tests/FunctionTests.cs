@@ -9,7 +9,7 @@ namespace ATV212Autotune.Tests
         private const string ConnexionStatus = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value";
         private const string Panel = "ATV212AutotunePanel", Danger = "AutotuneSafetyWarning", Outcome = "ATV212AutotuneResult";
         private readonly Host host = new Host();
-        private string message;
+        private string message, title;
 
         private System.Action<Form> ReadMessage()
         {
@@ -17,6 +17,15 @@ namespace ATV212Autotune.Tests
             {
                 message = Host.Find<Label>(form, "lblMessage").Text;
                 Host.Click("buttonOK")(form);
+            };
+        }
+
+        private System.Action<Form> ReadTitle()
+        {
+            return form =>
+            {
+                title = form.Text;
+                form.Close();
             };
         }
 
@@ -42,16 +51,22 @@ namespace ATV212Autotune.Tests
         public void Autotune_is_refused_with_an_error_when_the_drive_is_locked_or_its_motor_runs(string path, string value)
         {
             host[path] = value;
-            string title = null;
             bool result = true;
-            List<string> shown = Host.Answer(() => result = host.Function.Execute(), form =>
-            {
-                title = form.Text;
-                form.Close();
-            });
+            List<string> shown = Host.Answer(() => result = host.Function.Execute(), ReadTitle());
             Assert.Single(shown);
             Assert.StartsWith("The user has to enable the authorizations", title);
             Assert.Equal("2", host[Host.F400]);
+            Assert.False(result);
+        }
+
+        [Fact]
+        public void A_failed_read_of_the_drive_is_reported_as_an_unsuccessful_autotune()
+        {
+            host[Host.F400] = "unreadable";
+            bool result = true;
+            List<string> shown = Host.Answer(() => result = host.Function.Execute(), ReadTitle());
+            Assert.Single(shown);
+            Assert.Equal("Autotune unsuccessful.", title);
             Assert.False(result);
         }
 
