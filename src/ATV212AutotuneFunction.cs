@@ -187,7 +187,7 @@ namespace ATV212Autotune
             var deviceBrick = (DeviceBrick)GetRootDevice();
             // The motor state is read from the root device's extra-data model, not from this
             // brick. A missing attribute counts as not running.
-            motorRunningAttribute = deviceBrick.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#DeviceStates|PRM#MotorRunning|ATB#value");
+            motorRunningAttribute = deviceBrick.ExtraDataParametersManager.GetAttribute(Constants.MOTOR_RUNNING_STATE);
             return (motorRunningAttribute != null && motorRunningAttribute.AsBoolean());
         }
 
@@ -259,7 +259,7 @@ namespace ATV212Autotune
       public bool GetConnectionStatus()
         {
             var deviceBrick = (DeviceBrick)GetRootDevice();
-            connexionAttribute = deviceBrick.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value");
+            connexionAttribute = deviceBrick.ExtraDataParametersManager.GetAttribute(Constants.PARAM_CONNECTION_STATUS);
             return connexionAttribute.AsString().Equals("ONLINE");
         }
 
@@ -285,7 +285,7 @@ namespace ATV212Autotune
 
         private bool IsOnlineMode()
         {
-            return deviceBrick.ProtocolsManager.GetWorkingPhysicalProtocol() == "59629a40-285f-11db-a98b-0800200c9a66";
+            return deviceBrick.ProtocolsManager.GetWorkingPhysicalProtocol() == Constants.MODBUS_ID;
         }
          
         private ushort ReadParameterFromDevice()

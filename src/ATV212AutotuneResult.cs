@@ -40,10 +40,10 @@ namespace ATV212Autotune
         public static AutotuneModalResult ShowModal(IKernel kernel, object[] userData)
         {
             AutotuneModalResult ret = AutotuneModalResult.None;
-            FunctionsManagerBrick funManager = kernel.ElementsProvider.GetElement<FunctionsManagerBrick>("ATV212#FunctionModule#FunctionModule.DD.UserFunctions");
+            FunctionsManagerBrick funManager = kernel.ElementsProvider.GetElement<FunctionsManagerBrick>(Constants._FunctionManagerBrickPath);
             if (funManager != null)
             {
-                object[] result = funManager.DisplayComplexDialogBox("AutotuneResultId", userData);
+                object[] result = funManager.DisplayComplexDialogBox(Constants._AutotuneResultId, userData);
                 if ((result != null) && (result.Length > 0))
                 {
                     ret = (AutotuneModalResult)(result[0]);
