@@ -84,7 +84,7 @@ namespace ATV212Autotune
         {
             var executionSuccess = false;
             var dialogBoxResultAnswer = false;
-            var autotuneModalResult = ATV212Autotune.ATV212AutotunePanel.AutotuneModalResult.amrOktun0;
+            var autotuneModalResult = ATV212AutotunePanel.AutotuneModalResult.amrOktun0;
 
             try
             {
@@ -109,23 +109,23 @@ namespace ATV212Autotune
                     // amrOkStatictun1.
                     if (autotuneResultParam.Equals((ushort)1))
                     {
-                        autotuneModalResult = ATV212Autotune.ATV212AutotunePanel.AutotuneModalResult.amrOktun1;
+                        autotuneModalResult = ATV212AutotunePanel.AutotuneModalResult.amrOktun1;
                     }
                     else if (autotuneResultParam.Equals((ushort)2))
                     {
-                        autotuneModalResult = ATV212Autotune.ATV212AutotunePanel.AutotuneModalResult.amrOktun2;
+                        autotuneModalResult = ATV212AutotunePanel.AutotuneModalResult.amrOktun2;
                     }
                     else if (autotuneResultParam.Equals((ushort)3))
                     {
-                        autotuneModalResult = ATV212Autotune.ATV212AutotunePanel.AutotuneModalResult.amrOktun3;
+                        autotuneModalResult = ATV212AutotunePanel.AutotuneModalResult.amrOktun3;
                     }
                     else if (autotuneResultParam.Equals((ushort)4))
                     {
-                        autotuneModalResult = ATV212Autotune.ATV212AutotunePanel.AutotuneModalResult.amrOkStatictun1;
+                        autotuneModalResult = ATV212AutotunePanel.AutotuneModalResult.amrOkStatictun1;
                     }
                     else if (autotuneResultParam.Equals((ushort)5))
                     {
-                        autotuneModalResult = ATV212Autotune.ATV212AutotunePanel.AutotuneModalResult.amrOkStatictun2;
+                        autotuneModalResult = ATV212AutotunePanel.AutotuneModalResult.amrOkStatictun2;
                     }
                      // The panel answers with an integer, 0 to 5 on OK or 6 on cancel. These
                      // follow the AutotuneModalResult order, so 6 reads as amrCancel.
@@ -235,7 +235,7 @@ namespace ATV212Autotune
             }
             // The order matters: the result dialog reads the text from item 0 and the image from
             // item 1.
-            ATV212AutotuneResult.ShowModal(kernel, new object[] { (message),(image) });
+            ATV212AutotuneResult.ShowModal(kernel, new object[] { message, image });
 
         }
 
