@@ -88,7 +88,7 @@ namespace ATV212Autotune
 
             try
             {
-                var messageDialog = false;
+                var writeConfirmed = false;
                    // The single `|` evaluates both checks every time, so motorRunningAttribute is
                    // refreshed even when the lock check alone would refuse.
                    if (CheckForDeviceLockStatus() | CheckForMotorRunningCondition())
@@ -102,7 +102,7 @@ namespace ATV212Autotune
                 {
                     // This flag goes to the panel as its second item. When it is false, the panel
                     // disables every mode except the disabled one.
-                    var stopConditionStatus = isCommandActive.AsBoolean();
+                    var commandActive = isCommandActive.AsBoolean();
                     var autotuneResultParam = ReadParameterFromDevice();
                     // Drive values 1 to 5 preselect amrOktun1 to amrOkStatictun2. Any other value,
                     // including 0, leaves amrOktun0 preselected. For example, reading 4 preselects
@@ -129,7 +129,7 @@ namespace ATV212Autotune
                     }
                      // The panel answers with an integer, 0 to 5 on OK or 6 on cancel. These
                      // follow the AutotuneModalResult order, so 6 reads as amrCancel.
-                     autotuneModalResult = ATV212AutotunePanel.ShowModal(new object[] { autotuneModalResult, stopConditionStatus }, this.kernel);
+                     autotuneModalResult = ATV212AutotunePanel.ShowModal(new object[] { autotuneModalResult, commandActive }, this.kernel);
                     // Only the six mode values count as an answer. amrCancel, amrNone and amrError
                     // return false without writing anything.
                     if (autotuneModalResult == ATV212AutotunePanel.AutotuneModalResult.amrOktun0 || autotuneModalResult == ATV212AutotunePanel.AutotuneModalResult.amrOktun1 || autotuneModalResult == ATV212AutotunePanel.AutotuneModalResult.amrOktun2 || autotuneModalResult == ATV212AutotunePanel.AutotuneModalResult.amrOktun3 ||autotuneModalResult == ATV212AutotunePanel.AutotuneModalResult.amrOkStatictun1 || autotuneModalResult == ATV212AutotunePanel.AutotuneModalResult.amrOkStatictun2)
@@ -142,13 +142,13 @@ namespace ATV212Autotune
                         // must be accepted there first.
                         if (!(autotuneModalResult.Equals(ATV212AutotunePanel.AutotuneModalResult.amrOktun0)))
                         {
-                            messageDialog = ShowSafetyDialogBox(messageDialog);
+                            writeConfirmed = ShowSafetyDialogBox(writeConfirmed);
                         }
                         else
                         {
-                            messageDialog = true;
+                            writeConfirmed = true;
                         }
-                        if (messageDialog)
+                        if (writeConfirmed)
                         {
                             // The enum ordinal is the value written to F400, so reordering
                             // AutotuneModalResult changes what reaches the drive. For example,

@@ -122,11 +122,11 @@ namespace ATV212Autotune
             }
             if ((userData != null) && (userData.Length > 0) && (userData[0] is AutotuneModalResult))
             {
-                AutotuneModalResult autuneResult = (AutotuneModalResult)userData[0];
+                AutotuneModalResult autotuneResult = (AutotuneModalResult)userData[0];
                 // Disabled is checked first, so amrOktun0 or any unlisted value leaves it
                 // selected.
                 radioDisabled.Checked = true;
-                switch (autuneResult)
+                switch (autotuneResult)
                 {
                     case AutotuneModalResult.amrOktun1:
                         radioInitialize.Checked = true;
