@@ -63,7 +63,7 @@ namespace ATV212Autotune
         private bool onlineStatus;
 
         /// <summary>
-        /// The start: joins the function to the host's kernel and device and registers its screens.
+        /// Joins the function to the host's kernel and device and registers its screens.
         /// </summary>
         public ATV212AutotuneFunction(IKernel kernel, DeviceBrick deviceBrick)
             : base(kernel)
